@@ -192,12 +192,12 @@ namespace Doc2MyChords
         }
 
         /// <summary>
-        /// Takes the segment after the last backslash and removes the extension text, so
-        /// "dir\Song.docx" gives "Song".
+        /// Takes the segment after the last backslash or slash and removes the extension text, so
+        /// "dir\Song.docx" and "dir/Song.docx" give "Song".
         /// </summary>
         private string GetNomeArquivo(string pathFile, string typeFile)
         {
-            string[] vet = pathFile.ToString().Split('\\');
+            string[] vet = pathFile.ToString().Split('\\', '/');
 
             return vet[vet.Length - 1].Replace(typeFile, "");
         }
@@ -219,7 +219,7 @@ namespace Doc2MyChords
                     Conversor objConversor = new Conversor("A");
                     musicaMaisCifra = objConversor.ColocaNotaEAcordePadraoPrograma(musicaMaisCifra);
                     // The key is the first note name found anywhere in the converted text, not
-                    // only on the current line.
+                    // only on the current line, so the first non-blank line ends the search.
                     int primeiroIndexDolar = musicaMaisCifra.IndexOf("$", 0);
                     int segundoIndexDolar = musicaMaisCifra.IndexOf("$", primeiroIndexDolar + 1);
 
@@ -231,6 +231,7 @@ namespace Doc2MyChords
                     lstCifra.Add(acorde);
 
                     tomResposta = objConversor.GetCifra(lstCifra);
+                    break;
                 }
             }
 
