@@ -81,129 +81,141 @@ namespace Doc2MyChords
                 Microsoft.Office.Interop.Word._Application App = null;
                 App = new Microsoft.Office.Interop.Word.Application();
 
-                foreach (string filePath in openFileDialog.FileNames)
+                try
                 {
-                    // Reset for each file so a title from the previous file is not carried over.
-                    nomeMusica = null;
-                    nomeMusica2 = null;
-
-                    StreamReader fl = new StreamReader(filePath);
-                    lblInfo.Text = "Importado " + filePath;
-                    bool jumpLineDuasSeguidas = false;
-                    string musicaMaisCifra = "";
-
-                    object oMissing = System.Reflection.Missing.Value;
-                    object oEndOfDoc = filePath;
-
-                    object isVisible = true;
-                    Microsoft.Office.Interop.Word._Document oDoc = App.Documents.Open(
-                        ref oEndOfDoc, ref oMissing, ref isVisible, ref oMissing,
-                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                            ref oMissing, ref oMissing, ref oMissing, ref oMissing,
-                            ref oMissing, ref oMissing, ref oMissing, ref oMissing);
-
-                    bool pegaPrimeiraLinha = true;
-
-                    // Word's Paragraphs collection is indexed from 1, hence i + 1.
-                    for (int i = 0; i < oDoc.Paragraphs.Count; i++)
+                    foreach (string filePath in openFileDialog.FileNames)
                     {
-                        // With "Yes" selected, the first non-blank paragraph becomes the title and
-                        // is left out of the song text.
-                        if (pegaPrimeiraLinha && rbSim.Checked)
+                        // Reset for each file so a title from the previous file is not carried over.
+                        nomeMusica = null;
+                        nomeMusica2 = null;
+
+                        StreamReader fl = new StreamReader(filePath);
+                        try
                         {
-                            if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() != "")
+                            lblInfo.Text = "Importado " + filePath;
+                            bool jumpLineDuasSeguidas = false;
+                            string musicaMaisCifra = "";
+
+                            object oMissing = System.Reflection.Missing.Value;
+                            object oEndOfDoc = filePath;
+
+                            object isVisible = true;
+                            Microsoft.Office.Interop.Word._Document oDoc = App.Documents.Open(
+                                ref oEndOfDoc, ref oMissing, ref isVisible, ref oMissing,
+                                    ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                                    ref oMissing, ref oMissing, ref oMissing, ref oMissing,
+                                    ref oMissing, ref oMissing, ref oMissing, ref oMissing);
+
+                            try
                             {
-                                nomeMusica = oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim();
-                                pegaPrimeiraLinha = false;
-                            }
-                        }
-                        else
-                        {
-                            // In a run of blank paragraphs only the first is kept.
-                            if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() == "")
-                            {
-                                if (!jumpLineDuasSeguidas)
+                                bool pegaPrimeiraLinha = true;
+
+                                // Word's Paragraphs collection is indexed from 1, hence i + 1.
+                                for (int i = 0; i < oDoc.Paragraphs.Count; i++)
                                 {
-                                    musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() +  "\r";
+                                    // With "Yes" selected, the first non-blank paragraph becomes the title and
+                                    // is left out of the song text.
+                                    if (pegaPrimeiraLinha && rbSim.Checked)
+                                    {
+                                        if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() != "")
+                                        {
+                                            nomeMusica = oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim();
+                                            pegaPrimeiraLinha = false;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // In a run of blank paragraphs only the first is kept.
+                                        if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() == "")
+                                        {
+                                            if (!jumpLineDuasSeguidas)
+                                            {
+                                                musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() +  "\r";
+                                            }
+
+                                            jumpLineDuasSeguidas = true;
+                                        }
+                                        else
+                                        {
+                                            musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() + "\r";
+                                            jumpLineDuasSeguidas = false;
+                                        }
+                                    }
                                 }
 
-                                jumpLineDuasSeguidas = true;
+                                // A title read from inside the file pushes the file name into the second
+                                // title; otherwise the file name becomes the title and the second title stays
+                                // null.
+                                if (filePath.Contains(".docx"))
+                                {
+                                    if (nomeMusica != null && nomeMusica.Trim() != "")
+                                    {
+                                        nomeMusica2 = GetNomeArquivo(filePath, ".docx");
+                                    }
+                                    else
+                                    {
+                                        nomeMusica = GetNomeArquivo(filePath, ".docx");
+                                    }
+                                }
+                                else
+                                {
+                                    if (nomeMusica != null && nomeMusica.Trim() != "")
+                                    {
+                                        nomeMusica2 = GetNomeArquivo(filePath, ".doc");
+                                    }
+                                    else
+                                    {
+                                        nomeMusica = GetNomeArquivo(filePath, ".doc");
+                                    }
+                                }
+
+                                tom = LocalizaPrimeiraNota(musicaMaisCifra);
                             }
-                            else
+                            finally
                             {
-                                musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() + "\r";
-                                jumpLineDuasSeguidas = false;
+                                oDoc.Close(ref oMissing, ref oMissing, ref oMissing);
                             }
+
+                            string musicaCompleta = "<TITULO>" + nomeMusica + "</TITULO>";
+                            musicaCompleta += "<TITULO2>" + nomeMusica2 + "</TITULO2>";
+                            musicaCompleta += "<TOM>" + tom + "</TOM>";
+                            musicaCompleta += "<MUSICA>";
+
+                            musicaCompleta += musicaMaisCifra + " </MUSICA>";
+
+                            // Passing false overwrites any existing text file of that name.
+                            StreamWriter sw = new StreamWriter(Path.ChangeExtension(filePath, ".txt"), false);
+                            sw.WriteLine(musicaCompleta);
+                            sw.Close();
+                        }
+                        finally
+                        {
+                            fl.Close();
                         }
                     }
-
-                    string typeFile = "";
-
-                    // A title read from inside the file pushes the file name into the second
-                    // title; otherwise the file name becomes the title and the second title stays
-                    // null.
-                    if (filePath.Contains(".docx"))
-                    {
-                        if (nomeMusica != null && nomeMusica.Trim() != "")
-                        {
-                            nomeMusica2 = GetNomeArquivo(filePath, ".docx");
-                        }
-                        else
-                        {
-                            nomeMusica = GetNomeArquivo(filePath, ".docx");
-                        }
-
-                        typeFile = ".docx";
-                    }
-                    else
-                    {
-                        if (nomeMusica != null && nomeMusica.Trim() != "")
-                        {
-                            nomeMusica2 = GetNomeArquivo(filePath, ".doc");
-                        }
-                        else
-                        {
-                            nomeMusica = GetNomeArquivo(filePath, ".doc");
-                        }
-
-                        typeFile = ".doc";
-                    }
-
-                    tom = LocalizaPrimeiraNota(musicaMaisCifra);
-                    oDoc.Close(ref oMissing, ref oMissing, ref oMissing);
-                    string musicaCompleta = "<TITULO>" + nomeMusica + "</TITULO>";
-                    musicaCompleta += "<TITULO2>" + nomeMusica2 + "</TITULO2>";
-                    musicaCompleta += "<TOM>" + tom + "</TOM>";
-                    musicaCompleta += "<MUSICA>";
-
-                    musicaCompleta += musicaMaisCifra + " </MUSICA>";
-
-                    // Passing false overwrites any existing text file of that name.
-                    StreamWriter sw = new StreamWriter(filePath.Replace(typeFile, ".txt"), false);
-                    sw.WriteLine(musicaCompleta);
-                    sw.Close();
-                    fl.Close();
                 }
-
-                object oMissingQuit = System.Reflection.Missing.Value;
-                App.Quit(ref oMissingQuit, ref oMissingQuit, ref oMissingQuit);
+                finally
+                {
+                    object oMissingQuit = System.Reflection.Missing.Value;
+                    App.Quit(ref oMissingQuit, ref oMissingQuit, ref oMissingQuit);
+                }
             }
             lblInfo.Text = "Concluído. Arquivos .txt gerados na pasta de origem com o mesmo \nnome do arquivo de origem.";
         }
 
         /// <summary>
-        /// Takes the segment after the last backslash or slash and removes the extension text, so
-        /// "dir\Song.docx" and "dir/Song.docx" give "Song".
+        /// Takes the segment after the last backslash or slash and removes its extension, so
+        /// "dir\Song.docx" and "dir/Song.DOCX" give "Song".
         /// </summary>
         private string GetNomeArquivo(string pathFile, string typeFile)
         {
             string[] vet = pathFile.ToString().Split('\\', '/');
 
-            return vet[vet.Length - 1].Replace(typeFile, "");
+            return Path.GetFileNameWithoutExtension(vet[vet.Length - 1]);
         }
 
         /// <summary>
-        /// Returns "C" when every line is blank or holds only dashes.
+        /// Returns "C" when every line is blank or holds only dashes, or no note name is found.
         /// </summary>
         public string LocalizaPrimeiraNota(string musicaMaisCifra)
         {
@@ -221,6 +233,11 @@ namespace Doc2MyChords
                     // The key is the first note name found anywhere in the converted text, not
                     // only on the current line, so the first non-blank line ends the search.
                     int primeiroIndexDolar = musicaMaisCifra.IndexOf("$", 0);
+                    if (primeiroIndexDolar < 0)
+                    {
+                        break;
+                    }
+
                     int segundoIndexDolar = musicaMaisCifra.IndexOf("$", primeiroIndexDolar + 1);
 
                     List<Cifra> lstCifra = new List<Cifra>();

@@ -33,6 +33,7 @@ namespace Doc2MyChords.Tests
                 Assert.Equal("C#", form.LocalizaPrimeiraNota("Db  Ab\rla\r"));
                 Assert.Equal("G", form.LocalizaPrimeiraNota("G D\nla la\n"));
                 Assert.Equal("C", form.LocalizaPrimeiraNota("--\n  \n---\n"));
+                Assert.Equal("C", form.LocalizaPrimeiraNota("la la\n"));
             }
         }
 
@@ -62,7 +63,7 @@ namespace Doc2MyChords.Tests
         public void ImportWithoutTitleInsideTakesTheFileName()
         {
             string dir = NewFolder();
-            string song = Path.Combine(dir, "Psalm.doc");
+            string song = Path.Combine(dir, "Psalm.DOC");
             File.WriteAllText(song, "Oh Lord\nE  A\nla\n");
 
             using (Form1 form = new Form1())

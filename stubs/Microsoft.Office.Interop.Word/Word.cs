@@ -44,7 +44,7 @@ namespace Microsoft.Office.Interop.Word
             // The caller may hold the file open, so it is opened for reading with sharing.
             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                if (path.EndsWith(".docx"))
+                if (path.EndsWith(".docx", System.StringComparison.OrdinalIgnoreCase))
                 {
                     using (WordprocessingDocument doc = WordprocessingDocument.Open(stream, false))
                     {
