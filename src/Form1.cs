@@ -78,8 +78,7 @@ namespace Doc2MyChords
 
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                Microsoft.Office.Interop.Word._Application App = null;
-                App = new Microsoft.Office.Interop.Word.Application();
+                Microsoft.Office.Interop.Word._Application App = new Microsoft.Office.Interop.Word.Application();
 
                 try
                 {
@@ -97,11 +96,11 @@ namespace Doc2MyChords
                             string musicaMaisCifra = "";
 
                             object oMissing = System.Reflection.Missing.Value;
-                            object oEndOfDoc = filePath;
+                            object oFileName = filePath;
 
                             object isVisible = true;
                             Microsoft.Office.Interop.Word._Document oDoc = App.Documents.Open(
-                                ref oEndOfDoc, ref oMissing, ref isVisible, ref oMissing,
+                                ref oFileName, ref oMissing, ref isVisible, ref oMissing,
                                     ref oMissing, ref oMissing, ref oMissing, ref oMissing,
                                     ref oMissing, ref oMissing, ref oMissing, ref oMissing,
                                     ref oMissing, ref oMissing, ref oMissing, ref oMissing);
