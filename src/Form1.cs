@@ -116,27 +116,27 @@ namespace Doc2MyChords
                                     // is left out of the song text.
                                     if (pegaPrimeiraLinha && rbSim.Checked)
                                     {
-                                        if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() != "")
+                                        if (oDoc.Paragraphs[i + 1].Range.Text.Replace("\r", "").Replace("\n", "").Trim() != "")
                                         {
-                                            nomeMusica = oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim();
+                                            nomeMusica = oDoc.Paragraphs[i + 1].Range.Text.Replace("\r", "").Replace("\n", "").Trim();
                                             pegaPrimeiraLinha = false;
                                         }
                                     }
                                     else
                                     {
                                         // In a run of blank paragraphs only the first is kept.
-                                        if (oDoc.Paragraphs[i + 1].Range.Text.ToString().Replace("\r", "").Replace("\n", "").Trim() == "")
+                                        if (oDoc.Paragraphs[i + 1].Range.Text.Replace("\r", "").Replace("\n", "").Trim() == "")
                                         {
                                             if (!jumpLineDuasSeguidas)
                                             {
-                                                musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() +  "\r";
+                                                musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text +  "\r";
                                             }
 
                                             jumpLineDuasSeguidas = true;
                                         }
                                         else
                                         {
-                                            musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text.ToString() + "\r";
+                                            musicaMaisCifra += oDoc.Paragraphs[i + 1].Range.Text + "\r";
                                             jumpLineDuasSeguidas = false;
                                         }
                                     }
@@ -208,7 +208,7 @@ namespace Doc2MyChords
         /// </summary>
         private string GetNomeArquivo(string pathFile, string typeFile)
         {
-            string[] vet = pathFile.ToString().Split('\\', '/');
+            string[] vet = pathFile.Split('\\', '/');
 
             return Path.GetFileNameWithoutExtension(vet[vet.Length - 1]);
         }
