@@ -104,18 +104,18 @@ namespace Doc2MyChords
                 inicio++;
             }
 
-            int POSICAO = 1;
+            int posicao = 1;
 
             for (int i = inicio; i < lstNota.Count; i++)
             {
-                lstNota[i].posicao = POSICAO;
-                POSICAO++;
+                lstNota[i].posicao = posicao;
+                posicao++;
             }
 
             for (int i = 0; i < inicio; i++)
             {
-                lstNota[i].posicao = POSICAO;
-                POSICAO++;
+                lstNota[i].posicao = posicao;
+                posicao++;
             }
         }
 
@@ -243,11 +243,11 @@ namespace Doc2MyChords
         /// </summary>
         public string ProximoTom()
         {
-            List<Nota> lstNota2 = (from x in lstNota
-                                   orderby x.posicao
-                                   select x).ToList();
+            List<Nota> lstNotaOrdenada = (from x in lstNota
+                                         orderby x.posicao
+                                         select x).ToList();
 
-            return lstNota2[1].nome;
+            return lstNotaOrdenada[1].nome;
         }
 
         /// <summary>
@@ -255,11 +255,11 @@ namespace Doc2MyChords
         /// </summary>
         public string TomAnterior()
         {
-            List<Nota> lstNota2 = (from x in lstNota
-                                   orderby x.posicao
-                                   select x).ToList();
+            List<Nota> lstNotaOrdenada = (from x in lstNota
+                                         orderby x.posicao
+                                         select x).ToList();
 
-            return lstNota2[lstNota2.Count - 1].nome;
+            return lstNotaOrdenada[lstNotaOrdenada.Count - 1].nome;
         }
     }
 }
