@@ -145,27 +145,13 @@ namespace Doc2MyChords
                                 // A title read from inside the file pushes the file name into the second
                                 // title; otherwise the file name becomes the title and the second title stays
                                 // null.
-                                if (filePath.Contains(".docx"))
+                                if (nomeMusica != null && nomeMusica.Trim() != "")
                                 {
-                                    if (nomeMusica != null && nomeMusica.Trim() != "")
-                                    {
-                                        nomeMusica2 = GetNomeArquivo(filePath, ".docx");
-                                    }
-                                    else
-                                    {
-                                        nomeMusica = GetNomeArquivo(filePath, ".docx");
-                                    }
+                                    nomeMusica2 = GetNomeArquivo(filePath);
                                 }
                                 else
                                 {
-                                    if (nomeMusica != null && nomeMusica.Trim() != "")
-                                    {
-                                        nomeMusica2 = GetNomeArquivo(filePath, ".doc");
-                                    }
-                                    else
-                                    {
-                                        nomeMusica = GetNomeArquivo(filePath, ".doc");
-                                    }
+                                    nomeMusica = GetNomeArquivo(filePath);
                                 }
 
                                 tom = LocalizaPrimeiraNota(musicaMaisCifra);
@@ -206,7 +192,7 @@ namespace Doc2MyChords
         /// Takes the segment after the last backslash or slash and removes its extension, so
         /// "dir\Song.docx" and "dir/Song.DOCX" give "Song".
         /// </summary>
-        private string GetNomeArquivo(string pathFile, string typeFile)
+        private string GetNomeArquivo(string pathFile)
         {
             string[] vet = pathFile.Split('\\', '/');
 
